@@ -9,18 +9,18 @@ public class LevelFinishAdLogic : CkSingleton<LevelFinishAdLogic>
     /// </summary>
     private float _levelFinishCnt = 0; // 关卡完成计数器
 
-    public void onLevelWin()
+    public void onLevelWin(string showFlag = "levelFinishAd")
     {
         CkLogicMgr.GameConf conf = CkLogicMgr.getInst.getGameConf();
         _levelFinishCnt += conf.levelWinAdd; 
-        showLevelFinishAd();
+        showLevelFinishAd(showFlag);
     }
 
-    public void onLevelLose()
+    public void onLevelLose(string showFlag = "levelFinishAd")
     {
         CkLogicMgr.GameConf conf = CkLogicMgr.getInst.getGameConf();
         _levelFinishCnt += conf.levelLoseAdd;
-        showLevelFinishAd();
+        showLevelFinishAd(showFlag);
     }
     
     public void resetCnt()
@@ -30,9 +30,14 @@ public class LevelFinishAdLogic : CkSingleton<LevelFinishAdLogic>
 
     /// <summary>
     /// 展示关卡完成时的插屏
+    /// Once the count passes GameConf.levelAdMax it starts again and the interstitial is shown.
     /// </summary>
-    public void showLevelFinishAd()
+    public void showLevelFinishAd(string showFlag = "levelFinishAd")
     {
-        
+        if (_levelFinishCnt > CkLogicMgr.getInst.getGameConf().levelAdMax)
+        {
+            resetCnt();
+            CallNative.getInst.showInterAd(showFlag);
+        }
     }
 }

@@ -5,7 +5,7 @@ using DG.Tweening;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using MoreMountains.NiceVibrations;
-using ValbeRia.Replacement.DEVLOPER.Script;
+using CkMod.Replacement.DEVLOPER.Script;
 
 /// <summary>
 /// Drives the ball along the targets of the current level, handles obstacle hits, shields and
@@ -65,9 +65,9 @@ public class Player : MonoBehaviour
         }
 
         _collider = GetComponent<CircleCollider2D>();
-        // currentlevelmodeidex still holds its serialized or default value here, because
-        // setPlayerPrefsStringsForCurrentLevelMode only runs further down. This check therefore
-        // does not see the mode that is loaded from save.
+        // All stat keys get the mode number as a suffix, so each mode keeps its own counters. For
+        // mode 2 the keys are "ProgressOfLevelMode2", "CurrentOpenLevel2" and so on.
+        setPlayerPrefsStringsForCurrentLevelMode();
         if (currentlevelmodeidex == 3)
         {
             _collider.enabled = false;
@@ -92,10 +92,6 @@ public class Player : MonoBehaviour
                 PlayerCharacter.transform.GetChild(i).gameObject.SetActive(false);
             }
         }
-
-        // All stat keys get the mode number as a suffix, so each mode keeps its own counters. For
-        // mode 2 the keys are "ProgressOfLevelMode2", "CurrentOpenLevel2" and so on.
-        setPlayerPrefsStringsForCurrentLevelMode();
 
         // The interval is drawn once, here, and then stays fixed for the lifetime of this object.
         InvokeRepeating("EyeAnimation", 5f, UnityEngine.Random.Range(5, 10));

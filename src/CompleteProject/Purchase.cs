@@ -82,15 +82,39 @@ namespace CompleteProject
         }
 
         /// <summary>
-        /// Every buy method funnels its product id through here.
+        /// Every buy method funnels its product id through here. What the store answers paid is
+        /// granted: a coin pack adds the coins its id names, the no-ads product sets "RemoveAds".
         /// </summary>
         void BuyProductID(string productId)
         {
-            
+            if (BillingService.Buy(productId))
+            {
+                GrantProduct(productId);
+            }
         }
 
+        /// <summary>
+        /// Grants the no-ads product again when the store finds it bought before.
+        /// </summary>
         public void RestorePurchases()
         {
+            if (BillingService.Restore().Contains(NO_ADS))
+            {
+                GrantProduct(NO_ADS);
+            }
+        }
+
+        void GrantProduct(string productId)
+        {
+            if (productId == NO_ADS)
+            {
+                PlayerSaveManager.SetInt("RemoveAds", 1);
+            }
+            else
+            {
+                int coins = int.Parse(productId.Substring("coins".Length));
+                PlayerSaveManager.SetInt("Coins", PlayerSaveManager.GetInt("Coins") + coins);
+            }
         }
 
 

@@ -1,0 +1,18 @@
+/// <summary>
+/// One instance of a plain class, made on first use: CallNative.getInst and
+/// CkSingleton&lt;CallNative&gt;.getInst are the same object.
+/// </summary>
+public class CkSingleton<T> where T : class, new()
+{
+    private static T _inst;
+
+    public static T getInst
+    {
+        get
+        {
+            if (_inst == null)
+                _inst = new T();
+            return _inst;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// Shows a short hint to the player, as the platform's toast.
+/// </summary>
+public class HintController : MonoBehaviour
+{
+    public static HintController Instance;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    public void ShowHint(string text)
+    {
+        CkSingleton<CallNative>.getInst.showToast(text);
+    }
+}
