@@ -1,0 +1,62 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// The scripts keep their state in statics, as a phone's single game process does.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Runs the start, as the README says, on a data folder of the test's own.</summary>
+static class Game
+{
+    /// <summary>From start-up into level LEVEL of the mode shown, the ball on target 1, 0.8 s into the obstacles' 1 s beat.</summary>
+    public const string ToLevel1 = "wait 1; click Play; wait 1.2; click ModePlay; wait 0.6; click Level1; wait 1.3";
+    /// <summary>From target 1, at that beat: two taps win the level, the coins come 1 s later.</summary>
+    public const string WinLevel = "click Tap; wait 1; click Tap; wait 2";
+    /// <summary>From target 1: a tap half a beat later runs into the obstacle; the game over panel opens 2 s later.</summary>
+    public const string Lose = "wait 0.5; click Tap; wait 2.5";
+
+    public static string NewData(string playerPrefs = null)
+    {
+        string data = Directory.CreateTempSubdirectory("hop").FullName;
+        if (playerPrefs != null)
+            File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), playerPrefs);
+        return data;
+    }
+
+    /// <summary>The output of the commands, separated by ';'.</summary>
+    public static string Run(string data, string commands, params string[] settings)
+    {
+        var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "run.dll"));
+        start.ArgumentList.Add("--data");
+        start.ArgumentList.Add(data);
+        foreach (string setting in settings)
+            start.ArgumentList.Add(setting);
+        using Process process = Process.Start(start);
+        process.StandardInput.Write(string.Join("\n", commands.Split(';').Select(c => c.Trim())) + "\n");
+        process.StandardInput.Close();
+        string output = process.StandardOutput.ReadToEnd();
+        string errors = process.StandardError.ReadToEnd();
+        process.WaitForExit();
+        Assert.True(process.ExitCode == 0, errors);
+        return output;
+    }
+
+    public static string Run(string commands, params string[] settings)
+    {
+        return Run(NewData(), commands, settings);
+    }
+
+    /// <summary>The last line that starts with the prefix, e.g. "panel GamePlayPanel:".</summary>
+    public static string Last(string output, string prefix)
+    {
+        return output.Split('\n').LastOrDefault(l => l.StartsWith(prefix)) ?? "";
+    }
+
+    public static int Count(string output, string text)
+    {
+        return output.Split('\n').Count(l => l.Contains(text));
+    }
+}
