@@ -22,6 +22,17 @@ public static class Program
 
     public static void Run(string[] args, TextReader commands)
     {
+        Start(args);
+        string line;
+        while ((line = commands.ReadLine()) != null && Command(line))
+        {
+        }
+        EngineLoop.Quit();
+    }
+
+    /// <summary>Applies the settings and builds the first scene.</summary>
+    public static void Start(string[] args)
+    {
         string data = "save", scene = Scenes.Entry;
         bool cloud = false, ads = true;
         for (int i = 0; i < args.Length; i++)
@@ -41,16 +52,12 @@ public static class Program
         UnityPlayer.currentActivity = new HostActivity(data, cloud, ads, "NativeCallReceiver");
         Scenes.Register();
         EngineLoop.LoadScene(scene);
-        string line;
-        while ((line = commands.ReadLine()) != null && Command(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries)))
-        {
-        }
-        EngineLoop.Quit();
     }
 
-    /// <summary>False once the player quits.</summary>
-    static bool Command(string[] words)
+    /// <summary>One typed command; false once the player quits.</summary>
+    public static bool Command(string line)
     {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words.FirstOrDefault())
         {
             case null:

@@ -69,6 +69,7 @@ public class GameOverPanel : MonoBehaviour
         UIManager._instance.GameOverPanel.SetActive(false);
         UIManager._instance.LevelSelectPanel.SetActive(false);
         UIManager._instance.GamePlayPanel.SetActive(true);
+        UIManager._instance.GamePlayPanel.GetComponent<CanvasGroup>().blocksRaycasts = true;
         UIManager._instance.All.GetComponent<UnityEngine.UI.Image>().enabled = false;
         GameManager._intance.SpawnOnlyPlayerforContinew();//spawn without changing level number
         Player._instance.SetOldValueForPlayre();

@@ -26,7 +26,7 @@ static class Game
     }
 
     /// <summary>The output of the commands, separated by ';'.</summary>
-    public static string Run(string data, string commands, params string[] settings)
+    public static string RunIn(string data, string commands, params string[] settings)
     {
         var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "run.dll"));
@@ -46,7 +46,7 @@ static class Game
 
     public static string Run(string commands, params string[] settings)
     {
-        return Run(NewData(), commands, settings);
+        return RunIn(NewData(), commands, settings);
     }
 
     /// <summary>The last line that starts with the prefix, e.g. "panel GamePlayPanel:".</summary>

@@ -26,11 +26,11 @@ namespace UnityEngine
 
     public enum ForceMode { Force, Impulse }
 
+    /// <summary>Moves by its velocity; there is no gravity, as the camera demo has no ground.</summary>
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float mass = 1f;
-        public bool useGravity = true;
 
         public void AddForce(float x, float y, float z, ForceMode mode)
         {

@@ -281,8 +281,6 @@ namespace UnityEngine.PlayerLoop
                     }
                     else if (c is Rigidbody body3d)
                     {
-                        if (body3d.useGravity)
-                            body3d.velocity += new Vector3(0, -9.81f * dt, 0);
                         go.transform.position += body3d.velocity * dt;
                     }
                     else if (c is CircleCollider2D circle && circle.enabled)
