@@ -49,6 +49,22 @@ static class Game
         return RunIn(NewData(), commands, settings);
     }
 
+    /// <summary>The start in this process, for a test that looks into the scene; returns its output so far.</summary>
+    public static StringWriter StartHere(params string[] settings)
+    {
+        var output = new StringWriter();
+        Console.SetOut(output);
+        Program.Start(new[] { "--data", NewData() }.Concat(settings).ToArray());
+        return output;
+    }
+
+    /// <summary>Commands, separated by ';', to the start in this process.</summary>
+    public static void Do(string commands)
+    {
+        foreach (string command in commands.Split(';'))
+            Program.Command(command);
+    }
+
     /// <summary>The last line that starts with the prefix, e.g. "panel GamePlayPanel:".</summary>
     public static string Last(string output, string prefix)
     {
