@@ -19,7 +19,7 @@ static class Game
 
     public static string NewData(string playerPrefs = null)
     {
-        string data = Directory.CreateTempSubdirectory("hop").FullName;
+        string data = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "data", Guid.NewGuid().ToString("N"))).FullName;
         if (playerPrefs != null)
             File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), playerPrefs);
         return data;
