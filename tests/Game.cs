@@ -65,10 +65,15 @@ static class Game
             Program.Command(command);
     }
 
-    /// <summary>The last line that starts with the prefix, e.g. "panel GamePlayPanel:".</summary>
+    /// <summary>The lines that start with the prefix, e.g. "panel GamePlayPanel:".</summary>
+    public static string[] Lines(string output, string prefix)
+    {
+        return output.Split('\n').Where(l => l.StartsWith(prefix)).ToArray();
+    }
+
     public static string Last(string output, string prefix)
     {
-        return output.Split('\n').LastOrDefault(l => l.StartsWith(prefix)) ?? "";
+        return Lines(output, prefix).LastOrDefault() ?? "";
     }
 
     public static int Count(string output, string text)

@@ -51,7 +51,7 @@ public class PlatformTests
         string output = Run("wait 1; pause; resume");
 
         Assert.Equal(new[] { "umeng: start YOUR_UMENG_APP_KEY yw_mz", "umeng: pause", "umeng: resume", "umeng: kill process" },
-                     output.Split('\n').Where(l => l.StartsWith("umeng:")));
+                     Lines(output, "umeng:"));
     }
 
     [Fact]
@@ -86,7 +86,7 @@ public class PlatformTests
         string noAds = Run(ToLevel1 + ";" + Lose + "; click Continue; wait 1; show", "--no-ads");
 
         Assert.Contains("android: showRewardVideo(Continue)", output);
-        string[] balls = output.Split('\n').Where(l => l.StartsWith("ball")).ToArray();
+        string[] balls = Lines(output, "ball");
         Assert.Equal("ball: mode 0 level 1/3 target 1/3 at (4.00, 0.00, 0.00)", balls[0]);
         Assert.Equal("ball: mode 0 level 1/3 target 2/3 at (8.00, 0.00, 0.00)", balls[1]);
         Assert.Contains("toast: 当前广告未就绪，请稍后再试", noAds);
@@ -101,11 +101,11 @@ public class PlatformTests
         string coins = RunIn(NewData("{\"Coins\": 1600, \"RemoveAds\": 1}"),
             "wait 1; click Shop; wait 1.1; swipe Characters 2; click BuyWithCoins2; wait 0.1; show; swipe Characters 1; click BuyWithCoins1; show");
 
-        string[] shop = ads.Split('\n').Where(l => l.StartsWith("panel ShopPanel")).ToArray();
+        string[] shop = Lines(ads, "panel ShopPanel");
         Assert.Equal("panel ShopPanel: 0 | (locked) | [WatchAd1] | 5 videos | [ShopBack]", shop[0]);
         Assert.Equal("panel ShopPanel: 0 | selected | [ShopBack]", shop[1]);
         Assert.Contains("umeng: event unlockCharacter {\"sumUp\":\"2-水晶购买\"", coins);
-        Assert.Equal("panel ShopPanel: 100 | selected | [ShopBack]", coins.Split('\n').First(l => l.StartsWith("panel ShopPanel")));
+        Assert.Equal("panel ShopPanel: 100 | selected | [ShopBack]", Lines(coins, "panel ShopPanel")[0]);
         Assert.Contains("toast: 当前水晶不足", coins);
     }
 }

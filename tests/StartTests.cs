@@ -38,7 +38,7 @@ public class StartTests
                           + "click Store; show; click StoreClose; wait 0.6; show; click Shop; wait 1.1; show");
 
         Assert.Contains("Play: blocked by HomePanel", output);
-        string[] panels = output.Split('\n').Where(l => l.StartsWith("panel")).Select(l => l.Split(':')[0]).ToArray();
+        string[] panels = Lines(output, "panel").Select(l => l.Split(':')[0]).ToArray();
         Assert.Equal(new[] { "panel HomePanel", "panel SettingPanel", "panel HomePanel", "panel HomePanel", "panel ShopParchesPanel",
                              "panel HomePanel", "panel ShopPanel" }, panels);
     }
@@ -66,7 +66,7 @@ public class StartTests
         string output = RunIn(data, "wait 1; click Play; wait 1.2; swipe Modes 2; show; key Escape; wait 0.9; show;"
                                 + "click Play; wait 1.2; show; click ModePlay; wait 0.6; show");
 
-        string[] panels = output.Split('\n').Where(l => l.StartsWith("panel")).ToArray();
+        string[] panels = Lines(output, "panel");
         Assert.StartsWith("panel LevelModeSelectPanel: 0 | Mode 2 | Progress | 33 % | Fails | 3 | PlayTime | 2 分 | Dashes | 4 |", panels[0]);
         Assert.StartsWith("panel HomePanel", panels[1]);
         Assert.Contains("| Mode 2 |", panels[2]);
@@ -91,7 +91,7 @@ public class StartTests
         string output = Run(ToLevel1 + ";" + WinLevel + "; show; click Tap; wait 1;" + WinLevel + "; click Tap; wait 1;" + WinLevel + "; show");
 
         Assert.Contains("umeng: event levelPassed {\"sumUp\":\"1-1-3\",\"map\":\"1\"}", output);
-        Assert.Contains("| 20 | 2 / 3", output.Split('\n').First(l => l.StartsWith("panel GamePlayPanel")));
+        Assert.Contains("| 20 | 2 / 3", Lines(output, "panel GamePlayPanel")[0]);
         Assert.Equal("panel GameWinPanel: 60 | all levels won | [WinMap] | [WinShop]", Last(output, "panel"));
         Assert.DoesNotContain("ball:", output.Substring(output.LastIndexOf("panel GameWinPanel")));
         Assert.NotEqual("background: BG0", Last(output, "background"));
@@ -103,7 +103,7 @@ public class StartTests
         string output = Run("wait 1; click Play; wait 1.2; swipe Modes 3; click ModePlay; wait 0.6; click Level1; wait 1.3;"
                           + "click Tap; wait 1; click Tap; wait 1; show; click Tap; wait 1; show");
 
-        string[] balls = output.Split('\n').Where(l => l.StartsWith("ball")).ToArray();
+        string[] balls = Lines(output, "ball");
         Assert.Equal("ball: mode 3 level 1/3 target 0/3 at (12.00, 0.00, 0.00)", balls[0]);
         Assert.Equal("ball: mode 3 level 2/3 target 1/3 at (16.00, 0.00, 0.00)", balls[1]);
         Assert.Contains("| 20 | 2 / 3", Last(output, "panel GamePlayPanel"));
@@ -114,7 +114,7 @@ public class StartTests
     {
         string output = Run(ToLevel1 + "; click Shield; wait 0.1; show;" + Lose + "; show;" + Lose + "; show; click OverMap; wait 0.6; show");
 
-        string[] play = output.Split('\n').Where(l => l.StartsWith("panel GamePlayPanel")).ToArray();
+        string[] play = Lines(output, "panel GamePlayPanel");
         Assert.Contains("[Shield] | 1 |", play[0]);
         Assert.Contains("[Shield] | 150 |", play[1]);
         Assert.Contains("ball: mode 0 level 1/3 target 1/3 at (4.00, 0.00, 0.00)", output);
@@ -122,7 +122,7 @@ public class StartTests
         Assert.Equal(2, Count(output, "vibrate: MediumImpact"));
         Assert.Contains("umeng: event levelFailed {\"sumUp\":\"1-1-2\",\"map\":\"1\"}", output);
         Assert.Contains("android: showInterstitialAd(interstitialAd)", output);
-        Assert.StartsWith("panel GameOverPanel", output.Split('\n').Last(l => l.StartsWith("panel GameOverPanel")));
+        Assert.StartsWith("panel GameOverPanel", Last(output, "panel GameOverPanel"));
         Assert.Contains("| Fails | 1 |", Last(output, "panel LevelModeSelectPanel"));
     }
 
@@ -132,13 +132,13 @@ public class StartTests
         string output = Run(ToLevel1 + ";" + Lose + "; show; wait 3; show; click Restart; wait 1.3; show;" + Lose
                           + "; click OverMap; wait 0.6; show; click ModePlay; wait 0.6; click Level1; wait 1.3;" + Lose + "; click OverShop; wait 0.6; show");
 
-        string[] over = output.Split('\n').Where(l => l.StartsWith("panel GameOverPanel")).ToArray();
+        string[] over = Lines(output, "panel GameOverPanel");
         Assert.DoesNotContain("[Restart]", over[0]);
         Assert.Contains("[Restart]", over[1]);
         Assert.Contains("umeng: event levelRestart {\"sumUp\":\"1-1-2\",\"map\":\"1\"}", output);
         Assert.Contains("android: showInterstitialAd(levelRestartAd)", output);
         Assert.Contains("ball: mode 0 level 1/3 target 1/3 at (4.00, 0.00, 0.00)", output);
-        string[] panels = output.Split('\n').Where(l => l.StartsWith("panel")).Select(l => l.Split(':')[0]).ToArray();
+        string[] panels = Lines(output, "panel").Select(l => l.Split(':')[0]).ToArray();
         Assert.Equal(new[] { "panel GameOverPanel", "panel GameOverPanel", "panel GamePlayPanel", "panel LevelModeSelectPanel", "panel ShopPanel" }, panels);
     }
 
@@ -147,7 +147,7 @@ public class StartTests
     {
         string output = Run("wait 1; show; key D; wait 1.2; show");
 
-        Assert.Equal("background: BG0", output.Split('\n').First(l => l.StartsWith("background")));
+        Assert.Equal("background: BG0", Lines(output, "background")[0]);
         Assert.NotEqual("background: BG0", Last(output, "background"));
     }
 
@@ -156,7 +156,7 @@ public class StartTests
     {
         string output = Run(ToLevel1 + ";" + WinLevel + "; click Tap; wait 1;" + Lose + "; click Continue; wait 1; click Shield; click SpeedUp; wait 6");
 
-        string[] sounds = output.Split('\n').Where(l => l.StartsWith("sound: ")).Distinct().OrderBy(l => l).ToArray();
+        string[] sounds = Lines(output, "sound: ").Distinct().OrderBy(l => l).ToArray();
         Assert.Equal(new[] { "ButtonClick", "CoinsCollected", "CollectItem", "CollectShield", "Hit", "ItemUsed", "LevelWin", "NextLevel", "NextTarget" },
                      sounds.Select(l => l.Substring(7)));
         Assert.Contains("music: BgMusic", output);
@@ -167,7 +167,7 @@ public class StartTests
     {
         string output = Run("axis Horizontal 1; wait 1.3; key Space; show; key Alpha2; show; key L; show; key Alpha3; show", "--scene", "CameraDemo");
 
-        string[] camera = output.Split('\n').Where(l => l.StartsWith("camera")).ToArray();
+        string[] camera = Lines(output, "camera");
         Assert.StartsWith("cube: at (9.", Last(output, "cube"));
         Assert.EndsWith("moving (7.00, 8.00, 0.00)", Last(output, "cube"));
         Assert.EndsWith("following Cube, offset (0.00, 0.20, -10.00), laziness 10", camera[0]);

@@ -3,6 +3,7 @@
 // The frame loop that sends the messages is UnityEngine.PlayerLoop.EngineLoop.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.PlayerLoop;
 
 namespace UnityEngine
@@ -142,29 +143,18 @@ namespace UnityEngine
         /// <summary>Active objects only, as in Unity.</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in EngineLoop.Live())
-            {
-                if (go.name == name)
-                    return go;
-            }
-            return null;
+            return EngineLoop.Live().FirstOrDefault(go => go.name == name);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
-            foreach (GameObject go in EngineLoop.Live())
-            {
-                if (go.tag == tag)
-                    return go;
-            }
-            return null;
+            return EngineLoop.Live().FirstOrDefault(go => go.tag == tag);
         }
     }
 
     public class Component : Object
     {
         internal bool awoken;
-        internal bool started;
 
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
@@ -181,6 +171,7 @@ namespace UnityEngine
         internal bool _enabled = true;
         /// <summary>True between the OnEnable and the OnDisable the loop sent.</summary>
         internal bool running;
+        internal bool started;
 
         public bool enabled
         {

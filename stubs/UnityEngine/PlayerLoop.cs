@@ -119,14 +119,10 @@ namespace UnityEngine.PlayerLoop
             EndOfFrame();
         }
 
-        /// <summary>Sends a message to every running behaviour, e.g. OnApplicationPause.</summary>
+        /// <summary>Sends a message to every running behaviour, started or not, e.g. OnApplicationPause.</summary>
         public static void Broadcast(string message, object arg)
         {
-            foreach (Behaviour b in Running())
-            {
-                if (b.running)
-                    Call(b, message, arg);
-            }
+            Send(message, arg, false);
         }
 
         public static void Quit()
@@ -148,12 +144,12 @@ namespace UnityEngine.PlayerLoop
             Time.Reset();
         }
 
-        static void Send(string message)
+        static void Send(string message, object arg = null, bool startedOnly = true)
         {
             foreach (Behaviour b in Running())
             {
-                if (b.started && b.running)
-                    Call(b, message);
+                if (b.running && (b.started || !startedOnly))
+                    Call(b, message, arg);
             }
         }
 
