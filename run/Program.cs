@@ -15,17 +15,36 @@ using UnityEngine.UI;
 /// </summary>
 public static class Program
 {
-    public static void Main(string[] args)
+    public static int Main(string[] args)
     {
-        Run(args, Console.In);
+        try
+        {
+            Start(args);
+        }
+        catch (ArgumentException e)
+        {
+            Console.Error.WriteLine(e.Message + "; start: dotnet run --project run -- [--data DIR] [--cloud] [--no-ads] [--scene NAME] < commands.txt");
+            return 2;
+        }
+        Run(Console.In);
+        return 0;
     }
 
-    public static void Run(string[] args, TextReader commands)
+    /// <summary>Takes the commands till the input ends or the player quits; one the start can't take is reported and skipped.</summary>
+    public static void Run(TextReader commands)
     {
-        Start(args);
         string line;
-        while ((line = commands.ReadLine()) != null && Command(line))
+        bool going = true;
+        while (going && (line = commands.ReadLine()) != null)
         {
+            try
+            {
+                going = Command(line);
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+            {
+                Console.WriteLine("cannot take \"" + line.Trim() + "\": " + (e is IndexOutOfRangeException ? "it needs more words" : e.Message));
+            }
         }
         EngineLoop.Quit();
     }
@@ -37,12 +56,13 @@ public static class Program
         bool cloud = false, ads = true;
         for (int i = 0; i < args.Length; i++)
         {
+            string Value() => i + 1 < args.Length ? args[++i] : throw new ArgumentException("setting " + args[i] + " needs a value");
             switch (args[i])
             {
-                case "--data": data = args[++i]; break;
+                case "--data": data = Value(); break;
                 case "--cloud": cloud = true; break;
                 case "--no-ads": ads = false; break;
-                case "--scene": scene = args[++i]; break;
+                case "--scene": scene = Value(); break;
                 default: throw new ArgumentException("unknown setting " + args[i]);
             }
         }
@@ -51,7 +71,14 @@ public static class Program
         Application.persistentDataPath = data;
         UnityPlayer.currentActivity = new HostActivity(data, cloud, ads, "NativeCallReceiver");
         Scenes.Register();
-        EngineLoop.LoadScene(scene);
+        try
+        {
+            EngineLoop.LoadScene(scene);
+        }
+        catch (KeyNotFoundException)
+        {
+            throw new ArgumentException("unknown scene " + scene);
+        }
     }
 
     /// <summary>One typed command; false once the player quits.</summary>
@@ -141,8 +168,9 @@ public static class Program
             Console.WriteLine("ball: mode " + ball.currentlevelmodeidex + " level " + (PlayerPrefs.GetInt(ball.CurrentOpneLevelInMode) + 1)
                 + "/" + LevelManager._instance.TotalLevel + " target " + ball.count + "/" + ball.TotalTargetInCurrentLevel + " at " + ball.transform.position);
         }
-        if (ChnangeBGSript._instance)
-            Console.WriteLine("background: " + ChnangeBGSript._instance.BGimages.OrderByDescending(i => i.color.a).First().name);
+        Image background = ChnangeBGSript._instance ? ChnangeBGSript._instance.BGimages.OrderByDescending(i => i.color.a).FirstOrDefault() : null;
+        if (background)
+            Console.WriteLine("background: " + background.name);
         GameObject cube = GameObject.Find("Cube");
         if (cube)
             Console.WriteLine("cube: at " + cube.transform.position + " moving " + cube.GetComponent<Rigidbody>().velocity);

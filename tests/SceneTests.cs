@@ -13,7 +13,7 @@ public class SceneTests
     public void J13_ALandingHandsItsLinesToTheBallAndThrowsTheNodesObstaclesOneNodeBehindInMode3()
     {
         StartHere("--scene", "CKMOD_Play");
-        Do(ToLevelSelect + "; click Level1; wait 1.3");
+        Do("show; " + ToLevelSelect + "; click Level1; wait 1.3");
         Transform level = LevelManager._instance.Levels[0].transform;
         Transform target1 = level.GetChild(0), target2 = level.GetChild(1);
         Transform node2 = target2.GetChild(2), obstacle = node2.GetChild(0).GetChild(0);

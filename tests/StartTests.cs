@@ -10,7 +10,7 @@ public class StartTests
     [Fact]
     public void J1_StartUpLoadsTheSaveReportsAndEntersTheGameOnce()
     {
-        string output = Run("wait 3.5; show");
+        string output = Run("click; key Foo; wait x; wait 3.5; show");
 
         Assert.Contains("android: getGameRecord(int;string;float, LoadGameData)", output);
         Assert.Contains("android: getGameConfig()", output);
