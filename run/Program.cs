@@ -34,12 +34,12 @@ public static class Program
     public static void Run(TextReader commands)
     {
         string line;
-        bool going = true;
-        while (going && (line = commands.ReadLine()) != null)
+        while ((line = commands.ReadLine()) != null)
         {
             try
             {
-                going = Command(line);
+                if (!Command(line))
+                    break;
             }
             catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
             {
