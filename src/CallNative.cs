@@ -369,7 +369,10 @@ public class CallNative : CkSingleton<CallNative>
     public void StartRepeatShowReward()
     {
         // The reward video is only shown while the game isn't playing. NativeCallReceiver calls
-        // this method again after a "定时激励" result, which keeps the cycle going.
+        // this method again after a "定时激励" result, which keeps the cycle going; while playing,
+        // and on a cloud device where the reward is granted at once, no result comes, so the timer
+        // calls it. A new cycle replaces the one before.
+        CancelRepeatShowReward();
         rewardTimer = CkTimer.Register(60f, delegate ()
         {
             Debug.Log("repeatShowReward() ");
@@ -379,6 +382,8 @@ public class CallNative : CkSingleton<CallNative>
                 ReportMayTriggerRewardAd();
                 showRewardVideo("定时激励");
             }
+            if (GameManager._intance.playing || IsCloudDevice())
+                StartRepeatShowReward();
 
         }, null, false, true);
     }
@@ -417,7 +422,10 @@ public class CallNative : CkSingleton<CallNative>
     //可能触发banner广告瞬间
     public void ReportMayTriggerBannerAd()
     {
-
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            return;
+        }
         initAndroid();
         _ajo.Call("reportLog", "action_game_ad_op", "banner", "");
     }
@@ -425,7 +433,10 @@ public class CallNative : CkSingleton<CallNative>
     //可能触发激励广告瞬间
     public void ReportMayTriggerRewardAd()
     {
-
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            return;
+        }
         initAndroid();
         _ajo.Call("reportLog", "action_game_ad_op", "jl", "");
     }

@@ -155,8 +155,10 @@ public class GamePlayer : MonoBehaviour
         else
         {
             // The flag blocks a second ad request while one is pending; it is cleared in the
-            // reward callback or when no ad is ready.
-            if (_isSpeedUPButtonPressed) {  return; }
+            // reward callback or when no ad is ready, and stops blocking once no reward callback
+            // waits: the ad failed or was skipped, or another button replaced the callback and
+            // its ad's result has come.
+            if (_isSpeedUPButtonPressed && NativeCallReceiver.RewardADPlayedAction != null) {  return; }
             _isSpeedUPButtonPressed = true;
             if (CkSingleton<CallNative>.getInst.isRewardVideoReady())
             {
@@ -196,7 +198,7 @@ public class GamePlayer : MonoBehaviour
         }
         else
         {
-            if (_isTimeSlowButtonPressed) { return; }
+            if (_isTimeSlowButtonPressed && NativeCallReceiver.RewardADPlayedAction != null) { return; }
             _isTimeSlowButtonPressed = true;
             if (CkSingleton<CallNative>.getInst.isRewardVideoReady())
             {

@@ -4,6 +4,7 @@ public class GlobalCoroutine : DDOLSingleton<GlobalCoroutine>
 {
     
     private float _levelAdStartTime;
+    private float _levelAdDelay;
 
     // Start is called before the first frame update
     void Start()
@@ -15,8 +16,8 @@ public class GlobalCoroutine : DDOLSingleton<GlobalCoroutine>
     void Update()
     {
         // A value of 0 means nothing is pending. It is cleared before showing, so each request
-        // fires once, a little over 1 second later.
-        if (_levelAdStartTime > 0 && Time.realtimeSinceStartup - _levelAdStartTime > 1f)
+        // fires once, a little over its delay later.
+        if (_levelAdStartTime > 0 && Time.realtimeSinceStartup - _levelAdStartTime > _levelAdDelay)
         {
             _levelAdStartTime = 0;
             LevelFinishAdLogic.getInst.showLevelFinishAd();
@@ -27,5 +28,6 @@ public class GlobalCoroutine : DDOLSingleton<GlobalCoroutine>
     {
         // realtimeSinceStartup ignores Time.timeScale, so a paused game still counts down.
         _levelAdStartTime = Time.realtimeSinceStartup;
+        _levelAdDelay = delay;
     }
 }

@@ -57,13 +57,17 @@ public class NativeCallReceiver : MonoBehaviour {
             }
         }
 
-        // The reward action runs on every rewardVideoResult, whatever error and isReward hold.
+        // The reward action runs only for a video watched to its reward; a failed or skipped one
+        // drops it, so it can't fire on a later ad.
         if (msgType == "rewardVideoResult")
         {
             var showFlag = d["showFlag"] as string;
             int isReward = Convert.ToInt32(d["isReward"]);
 
-            onRewardADPlayed();
+            if (Convert.ToInt32(d["error"]) == 0 && isReward == 1)
+                onRewardADPlayed();
+            else
+                RewardADPlayedAction = null;
 
             if (showFlag == "定时激励")       //视频广告播放完毕
             {

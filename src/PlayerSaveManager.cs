@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
@@ -31,9 +32,10 @@ public class PlayerSaveManager
     /// </summary>
     public static void ClearSaveAtCloud()
     {
-        // Only the local prefs are deleted. gameData keeps its entries, and that is what gets
-        // uploaded.
+        // The local prefs and gameData are both emptied, so an empty save is uploaded.
         PlayerPrefs.DeleteAll();
+        foreach (var bucket in gameData.Values)
+            bucket.Clear();
         PlayerSaveManager.SaveDataToCloud();
     }
     /// <summary>
@@ -83,21 +85,22 @@ public class PlayerSaveManager
             if (floatJson != null) { gameData["float"] = floatJson; }
 
             //往 playerpref 设置int值
-            foreach (var kv in gameData["int"])
+            foreach (var kv in new Dictionary<string, string>(gameData["int"]))
             {
-                // Writing back through the setters also fills gameData again on cloud devices.
-                // int.Parse and float.Parse throw on text that is not a number.
+                // Writing back through the setters also fills gameData again on cloud devices, so
+                // each loop reads a copy. int.Parse and float.Parse throw on text that is not a
+                // number.
                 SetInt(kv.Key, int.Parse(kv.Value));
             }
             //往 playerpref 设置string值
-            foreach (var kv in gameData["string"])
+            foreach (var kv in new Dictionary<string, string>(gameData["string"]))
             {
                 SetString(kv.Key, kv.Value);
             }
             //往 playerpref 设置float值
-            foreach (var kv in gameData["float"])
+            foreach (var kv in new Dictionary<string, string>(gameData["float"]))
             {
-                SetFloat(kv.Key, float.Parse(kv.Value));
+                SetFloat(kv.Key, float.Parse(kv.Value, CultureInfo.InvariantCulture));
             }
         }
 
@@ -201,13 +204,13 @@ public class PlayerSaveManager
         {
             if (gameData["float"].ContainsKey(key))
             {
-                // ToString uses the current culture, so on some locales the stored text uses a
-                // comma as the decimal mark.
-                gameData["float"][key] = val.ToString();
+                // Stored with a dot as the decimal mark whatever the device's locale, as the load
+                // reads it.
+                gameData["float"][key] = val.ToString(CultureInfo.InvariantCulture);
             }
             else
             {
-                gameData["float"].Add(key, val.ToString());
+                gameData["float"].Add(key, val.ToString(CultureInfo.InvariantCulture));
             }
         }
     }

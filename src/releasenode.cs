@@ -85,8 +85,8 @@ public class releasenode : MonoBehaviour
                 Vector3 dir = this.gameObject.transform.GetChild(i).GetChild(0).position - this.transform.position;
                 dir.Normalize();
                 this.gameObject.transform.GetChild(i).GetChild(0).GetComponent<Rigidbody2D>().isKinematic = false;
-                // Force is scaled by Time.deltaTime, so its size varies with frame time.
-                this.gameObject.transform.GetChild(i).GetChild(0).GetComponent<Rigidbody2D>().AddForce(dir* Time.deltaTime);
+                // One push, as an impulse: the body's mass sets how fast it flies outward.
+                this.gameObject.transform.GetChild(i).GetChild(0).GetComponent<Rigidbody2D>().AddForce(dir, ForceMode2D.Impulse);
                 if (this.gameObject.transform.GetChild(i).GetComponent<Animator>())
                 {
                     this.gameObject.transform.GetChild(i).GetComponent<Animator>().enabled = false;

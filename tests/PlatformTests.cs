@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using static Game;
 
@@ -11,26 +13,53 @@ public class PlatformTests
     {
         string data = NewData();
         string output = RunIn(data, ToLevel1 + "; click Shield; wait 0.1;" + Lose + ";" + Lose + "; click OverMap; wait 121");
+        string twoMaps = Run(ToLevel1 + ";" + Lose + "; click OverMap; wait 0.6; click ModePlay; wait 0.6; click Level1; wait 1.3;" + Lose + "; click OverMap; wait 61");
+        string cloud = Run(ToLevel1 + ";" + Lose + "; click OverMap; wait 121", "--cloud");
 
         Assert.Contains("log: 存档 {\"int\":\"\",\"string\":\"\",\"float\":\"\"}", output);
         Assert.Contains("umeng: event interAd {\"values\":\"插屏广告播放成功\"}", output);
         Assert.Equal(2, Count(output, "android: showRewardVideo(定时激励)"));
         Assert.Equal(3, Count(output, "umeng: event rewardVideo {\"values\":\"激励广告播放成功\"}"));
         Assert.Contains("\"Shilds\": 0", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")));
+        Assert.Equal(1, Count(twoMaps, "android: showRewardVideo(定时激励)"));
+        Assert.Equal(2, Count(cloud, "log: repeatShowReward()"));
+
+        StartHere();
+        Do(ToLevel1);
+        var receiver = GameObject.Find("NativeCallReceiver").GetComponent<NativeCallReceiver>();
+        foreach (string failed in new[] { "\"error\": 0, \"isReward\": 0", "\"error\": 3, \"isReward\": 1" })
+        {
+            Do("click Shield");
+            receiver.onNativeMsg("{\"msgType\": \"rewardVideoResult\", \"showFlag\": \"shieldAd\", " + failed + "}");
+        }
+        Do("wait 0.1");
+        Assert.Equal(0, PlayerPrefs.GetInt("Shilds"));
     }
 
     [Fact]
     public void J3_ACloudDeviceUploadsEachSaveAndALaterStartWithoutALocalSaveLoadsIt()
     {
         string data = NewData();
-        string cloud = RunIn(data, ToLevel1 + ";" + WinLevel + "; click Tap; wait 1", "--cloud");
-        File.Delete(Path.Combine(data, "PlayerPrefs.json"));
-        string local = RunIn(data, "wait 1; show");
+        string cloud, local, locale = Environment.GetEnvironmentVariable("LC_ALL");
+        try
+        {
+            // Saved where a comma is the decimal mark, loaded where it is a dot.
+            Environment.SetEnvironmentVariable("LC_ALL", "de_DE.UTF-8");
+            cloud = RunIn(data, ToLevel1 + ";" + WinLevel + "; click Tap; wait 1", "--cloud");
+            File.Delete(Path.Combine(data, "PlayerPrefs.json"));
+            Environment.SetEnvironmentVariable("LC_ALL", "en_US.UTF-8");
+            local = RunIn(data, "wait 1; show; click Play; wait 1.2; show");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("LC_ALL", locale);
+        }
         File.WriteAllText(Path.Combine(data, "PlayerPrefs.json"), "{\"CurrentOpenLevelMode\": 0, \"Coins\": 5}");
         string kept = RunIn(data, "wait 1; show");
 
         Assert.Contains("\"Coins\":\"20\"", Last(cloud, "android: saveGameDataBatch"));
-        Assert.StartsWith("panel HomePanel: 20 |", Last(local, "panel"));
+        Assert.StartsWith("panel HomePanel: 20 |", Lines(local, "panel")[0]);
+        Assert.Contains("| PlayTime | 4 秒 |", Last(local, "panel"));
         Assert.StartsWith("panel HomePanel: 5 |", Last(kept, "panel"));
     }
 
@@ -68,6 +97,7 @@ public class PlatformTests
     public void J15_PowerUpsCost150CoinsOrAWatchedAdWhenShort()
     {
         string shortOfCoins = Run(ToLevel1 + "; click SpeedUp; wait 0.1; click TimeSlow; wait 0.1; click Shield; wait 0.1; show");
+        string replaced = Run(ToLevel1 + "; click SpeedUp; click TimeSlow; click Shield; wait 0.1; click SpeedUp; wait 0.1; click TimeSlow; wait 0.1");
         string rich = RunIn(NewData("{\"Coins\": 400}"), ToLevel1 + "; click SpeedUp; click Shield; wait 0.1; show");
         string noAds = Run(ToLevel1 + "; click Shield; wait 0.1; show", "--no-ads");
 
@@ -75,6 +105,8 @@ public class PlatformTests
         Assert.Equal(3, Count(shortOfCoins, "android: showRewardVideo("));
         Assert.Contains("[Shield] | 1 | [TimeSlow] | 150 | [SpeedUp] | on | 100 |", Last(rich, "panel GamePlayPanel"));
         Assert.DoesNotContain("showRewardVideo", rich);
+        Assert.Equal(2, Count(replaced, "android: showRewardVideo(speedUpAd)"));
+        Assert.Equal(2, Count(replaced, "android: showRewardVideo(timeSlowAd)"));
         Assert.Contains("toast: 当前广告未就绪，请稍后再试", noAds);
         Assert.Contains("[Shield] | 150 |", Last(noAds, "panel GamePlayPanel"));
     }

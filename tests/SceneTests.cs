@@ -29,6 +29,7 @@ public class SceneTests
         Assert.False(node2.GetChild(0).GetComponent<PathFollowLevel2>().enabled);
         Assert.False(obstacle.GetComponent<CircleCollider2D>().enabled);
         Assert.True(obstacle.position.y < -3);
+        Assert.True(obstacle.position.x < node2.GetChild(0).position.x - 0.2f);
 
         StartHere("--scene", "CKMOD_Play");
         Do("click Play; wait 1.2; swipe Modes 3; click ModePlay; wait 0.6; click Level1; wait 0.6");

@@ -14,7 +14,13 @@ namespace UnityEngine
         public bool isKinematic;
         internal Vector2 force;
 
-        public void AddForce(Vector2 force) { this.force += force; }
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (mode == ForceMode2D.Impulse)
+                velocity += force * (1f / mass);
+            else
+                this.force += force;
+        }
     }
 
     public class Collider2D : Behaviour { }
@@ -25,6 +31,7 @@ namespace UnityEngine
     }
 
     public enum ForceMode { Force, Impulse }
+    public enum ForceMode2D { Force, Impulse }
 
     /// <summary>Moves by its velocity; there is no gravity, as the camera demo has no ground.</summary>
     public class Rigidbody : Component
