@@ -12,14 +12,10 @@ namespace UnityEngine
         public float mass = 1f;
         public Vector2 velocity;
         public bool isKinematic;
-        internal Vector2 force;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            if (mode == ForceMode2D.Impulse)
-                velocity += force * (1f / mass);
-            else
-                this.force += force;
+            velocity += force * (mode == ForceMode2D.Impulse ? 1f / mass : Time.fixedDeltaTime / mass);
         }
     }
 

@@ -271,8 +271,7 @@ namespace UnityEngine.PlayerLoop
                 {
                     if (c is Rigidbody2D body && !body.isKinematic)
                     {
-                        body.velocity += new Vector2(0, -9.81f * body.gravityScale * dt) + body.force * (dt / body.mass);
-                        body.force = Vector2.zero;
+                        body.velocity += new Vector2(0, -9.81f * body.gravityScale * dt);
                         go.transform.position += (Vector3)(body.velocity * dt);
                     }
                     else if (c is Rigidbody body3d)
