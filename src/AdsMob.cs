@@ -17,7 +17,7 @@ public class AdsMob : MonoBehaviour
     /// </summary>
     public void ShowRewarded(string placement)
     {
-        if (!CkSingleton<CallNative>.getInst.isRewardVideoReady())
+        if (!CallNative.getInst.isRewardVideoReady())
         {
             HintController.Instance.ShowHint("当前广告未就绪，请稍后再试");
             return;
@@ -26,11 +26,11 @@ public class AdsMob : MonoBehaviour
             NativeCallReceiver.RewardADPlayedAction = GameOverPanel._instace.Continue;
         else if (placement == "GetReward")
             NativeCallReceiver.RewardADPlayedAction = ShopPanel._instance.RewardAffterAds;
-        CkSingleton<CallNative>.getInst.showRewardVideo(placement);
+        CallNative.getInst.showRewardVideo(placement);
     }
 
     public void ShowInterstial()
     {
-        CkSingleton<CallNative>.getInst.showInterAd("interstitialAd");
+        CallNative.getInst.showInterAd("interstitialAd");
     }
 }

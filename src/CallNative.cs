@@ -55,9 +55,9 @@ public class CallNative : CkSingleton<CallNative>
         }
         int rs = _ajo.Call<int>("isRewardVideoReady");
         if (rs == 1)
-            CkSingleton<CkLogicMgr>.getInst.umengReportRewardVideo("激励广告已准备好");
+            CkLogicMgr.getInst.umengReportRewardVideo("激励广告已准备好");
         else
-            CkSingleton<CkLogicMgr>.getInst.umengReportRewardVideo("激励广告未准备好");
+            CkLogicMgr.getInst.umengReportRewardVideo("激励广告未准备好");
         return rs == 1;
     }
 
@@ -82,8 +82,8 @@ public class CallNative : CkSingleton<CallNative>
         // Reward results arrive later through NativeCallReceiver.onNativeMsg, which runs and
         // clears RewardADPlayedAction.
         _ajo.Call("showRewardVideo", showFlag);
-        CkSingleton<CkLogicMgr>.getInst.umengReportRewardVideo("请求激励广告");
-        CkSingleton<CkLogicMgr>.getInst.umengEvent(showFlag);
+        CkLogicMgr.getInst.umengReportRewardVideo("请求激励广告");
+        CkLogicMgr.getInst.umengEvent(showFlag);
     }
 
     public bool isInterstitialAdReady()
@@ -115,7 +115,7 @@ public class CallNative : CkSingleton<CallNative>
             return; //云端环境下 不显示广告
         }
         _ajo.Call("showInterstitialAd", showFlag);
-        CkSingleton<CkLogicMgr>.getInst.umengEvent(showFlag);
+        CkLogicMgr.getInst.umengEvent(showFlag);
     }
 
     public bool isFullScreenAdReady()
@@ -147,7 +147,7 @@ public class CallNative : CkSingleton<CallNative>
             return; //云端环境下 不显示广告
         }
         _ajo.Call("showFullScreenAd", showFlag);
-        CkSingleton<CkLogicMgr>.getInst.umengEvent(showFlag);
+        CkLogicMgr.getInst.umengEvent(showFlag);
     }
 
     public void showInterAd(string showFlag)
@@ -156,11 +156,11 @@ public class CallNative : CkSingleton<CallNative>
         Debug.Log("showInterAd() showFlag=" + showFlag + ", isRead=" + isReady);
         // Three events are sent in order: the request, then ready or not ready, then the show only
         // when ready.
-        CkSingleton<CkLogicMgr>.getInst.umengReportdInterAd("请求插屏广告");
+        CkLogicMgr.getInst.umengReportdInterAd("请求插屏广告");
         if (isReady)
-            CkSingleton<CkLogicMgr>.getInst.umengReportdInterAd("插屏广告已准备好");
+            CkLogicMgr.getInst.umengReportdInterAd("插屏广告已准备好");
         else
-            CkSingleton<CkLogicMgr>.getInst.umengReportdInterAd("插屏广告未准备好");
+            CkLogicMgr.getInst.umengReportdInterAd("插屏广告未准备好");
         if (isReady)
         {
             showInterstitialAd(showFlag);
@@ -198,7 +198,7 @@ public class CallNative : CkSingleton<CallNative>
         }
         // The native side takes show as 1 or 0, not a bool.
         _ajo.Call<int>("showBannerAd", show ? 1 : 0, showFlag);
-        CkSingleton<CkLogicMgr>.getInst.umengEvent(showFlag);
+        CkLogicMgr.getInst.umengEvent(showFlag);
     }
 
     public void showBanner(bool show, string showFlag)
@@ -363,7 +363,7 @@ public class CallNative : CkSingleton<CallNative>
     {
         if (bannerTimer != null)
             CkTimer.Cancel(bannerTimer);
-        CkSingleton<CallNative>.getInst.showBanner(false, "");
+        CallNative.getInst.showBanner(false, "");
     }
 
     public void StartRepeatShowReward()

@@ -1,6 +1,6 @@
 /// <summary>
-/// One instance of a plain class, made on first use: CallNative.getInst and
-/// CkSingleton&lt;CallNative&gt;.getInst are the same object.
+/// One instance of a plain class, made on first use and reached as T.getInst, e.g.
+/// CallNative.getInst.
 /// </summary>
 public class CkSingleton<T> where T : class, new()
 {

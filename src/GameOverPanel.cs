@@ -32,9 +32,9 @@ public class GameOverPanel : MonoBehaviour
         
         restartButton?.SetActive(false);
         
-        Invoke("ShowRestartButton", (CkSingleton<CountDownJsonData>.getInst.GetRestartInterval()));
+        Invoke("ShowRestartButton", (CountDownJsonData.getInst.GetRestartInterval()));
         PlayerSaveManager.SaveDataToCloud();
-        CkSingleton<CallNative>.getInst.ReportMayTriggerRewardAd();
+        CallNative.getInst.ReportMayTriggerRewardAd();
        
     }
 
@@ -86,14 +86,14 @@ public class GameOverPanel : MonoBehaviour
     public void RestartButtonClick()
     {
         GameManager._intance.playing = true;
-        CkSingleton<CallNative>.getInst.CancelRepeatShowReward();
+        CallNative.getInst.CancelRepeatShowReward();
         UIManager._instance.GameOverPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
         UIManager._instance.LevelSelectPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
         UIManager._instance.GamePlayPanel.GetComponent<CanvasGroup>().blocksRaycasts = true;
         // The returned array holds at least three entries, passed in order to the restart ad
         // request.
         int[] mapLevel = Player._instance.GetDisplayMapNextLevelInfo();//user the ad and restart the level and not new level
-        CkSingleton<InterAdController>.getInst.RestartLevel(mapLevel[0], mapLevel[1], mapLevel[2], "levelRestartAd");
+        InterAdController.getInst.RestartLevel(mapLevel[0], mapLevel[1], mapLevel[2], "levelRestartAd");
         transform.GetComponent<CanvasGroup>().blocksRaycasts = false;
         Invoke("RestartButtonClick1", 0.5f);
     }
@@ -113,7 +113,7 @@ public class GameOverPanel : MonoBehaviour
         GameManager._intance.gameover = false;
         GameManager._intance.playing = true;
         Player._instance.isRestarting = true;
-        CkSingleton<CallNative>.getInst.CancelRepeatShowReward();
+        CallNative.getInst.CancelRepeatShowReward();
     }
     /// <summary>
     /// Level and player are destroyed at once; the panel switch waits 0.5 seconds, matching the
@@ -122,7 +122,7 @@ public class GameOverPanel : MonoBehaviour
     public void MapButtonClick()
     {
         GameManager._intance.playing = false;
-        CkSingleton<CallNative>.getInst.StartRepeatShowReward();
+        CallNative.getInst.StartRepeatShowReward();
         UIManager._instance.GameOverPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
         UIManager._instance.GameWinPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
         UIManager._instance.LevelModeSelectPanel.GetComponent<CanvasGroup>().blocksRaycasts = true;
@@ -141,7 +141,7 @@ public class GameOverPanel : MonoBehaviour
     public void ShopButtonClick()
     {
         GameManager._intance.playing = false;
-        CkSingleton<CallNative>.getInst.StartRepeatShowReward();
+        CallNative.getInst.StartRepeatShowReward();
         UIManager._instance.GameWinPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
         UIManager._instance.GameOverPanel.GetComponent<CanvasGroup>().blocksRaycasts = false;
         UIManager._instance.ShopPanel.GetComponent<CanvasGroup>().blocksRaycasts = true;

@@ -147,7 +147,7 @@ public class GamePlayer : MonoBehaviour
             CancelInvoke("stopSpeedUP");
             PlayerSaveManager.SetInt("SpeedUp", 1);
             //Tracking event
-            CkSingleton<CkLogicMgr>.getInst.umengReportUseItem("加速", false);
+            CkLogicMgr.getInst.umengReportUseItem("加速", false);
             PlayerSaveManager.SetInt("Coins", PlayerSaveManager.GetInt("Coins") - 150);
             Player._instance.SpeedUp();
             _instance.SpeedUpCollect();
@@ -160,19 +160,19 @@ public class GamePlayer : MonoBehaviour
             // its ad's result has come.
             if (_isSpeedUPButtonPressed && NativeCallReceiver.RewardADPlayedAction != null) {  return; }
             _isSpeedUPButtonPressed = true;
-            if (CkSingleton<CallNative>.getInst.isRewardVideoReady())
+            if (CallNative.getInst.isRewardVideoReady())
             {
                 // Only one reward callback exists at a time, so this replaces any handler set by
                 // another button.
                 NativeCallReceiver.RewardADPlayedAction = () => {
                     CancelInvoke("stopSpeedUP");
                     _isSpeedUPButtonPressed = false;
-                    CkSingleton<CkLogicMgr>.getInst.umengReportUseItem("加速", true);
+                    CkLogicMgr.getInst.umengReportUseItem("加速", true);
                     PlayerSaveManager.SetInt("SpeedUp", 1);
                     Player._instance.SpeedUp();
                     _instance.SpeedUpCollect();
                 };
-                CkSingleton<CallNative>.getInst.showRewardVideo("speedUpAd");
+                CallNative.getInst.showRewardVideo("speedUpAd");
             }
             else
             {
@@ -191,7 +191,7 @@ public class GamePlayer : MonoBehaviour
             PlayerSaveManager.SetInt("TimeSlow", 1);
             //Tracking event
             
-            CkSingleton<CkLogicMgr>.getInst.umengReportUseItem("时间减慢", false);
+            CkLogicMgr.getInst.umengReportUseItem("时间减慢", false);
             PlayerSaveManager.SetInt("Coins", PlayerSaveManager.GetInt("Coins") - 150);
             Player._instance.Timeslow();
             _instance.TimeSlowCollect();
@@ -200,16 +200,16 @@ public class GamePlayer : MonoBehaviour
         {
             if (_isTimeSlowButtonPressed && NativeCallReceiver.RewardADPlayedAction != null) { return; }
             _isTimeSlowButtonPressed = true;
-            if (CkSingleton<CallNative>.getInst.isRewardVideoReady())
+            if (CallNative.getInst.isRewardVideoReady())
             {
                 NativeCallReceiver.RewardADPlayedAction = () => {                   
                     _isTimeSlowButtonPressed = false;
-                    CkSingleton<CkLogicMgr>.getInst.umengReportUseItem("时间减慢", true);
+                    CkLogicMgr.getInst.umengReportUseItem("时间减慢", true);
                     PlayerSaveManager.SetInt("TimeSlow", 1);
                     Player._instance.Timeslow();
                     _instance.TimeSlowCollect();
                 };
-                CkSingleton<CallNative>.getInst.showRewardVideo("timeSlowAd");
+                CallNative.getInst.showRewardVideo("timeSlowAd");
             }
             else
             {
@@ -231,17 +231,17 @@ public class GamePlayer : MonoBehaviour
         {
             PlayerSaveManager.SetInt("Shilds", PlayerSaveManager.GetInt("Shilds") + 1);
             PlayerSaveManager.SetInt("Coins", PlayerSaveManager.GetInt("Coins") - 150);
-            CkSingleton<CkLogicMgr>.getInst.umengReportUseItem("盾牌", false);
+            CkLogicMgr.getInst.umengReportUseItem("盾牌", false);
         }
         else
         {
-            if (CkSingleton<CallNative>.getInst.isRewardVideoReady())
+            if (CallNative.getInst.isRewardVideoReady())
             {
                 NativeCallReceiver.RewardADPlayedAction = () => {
-                    CkSingleton<CkLogicMgr>.getInst.umengReportUseItem("盾牌", true);
+                    CkLogicMgr.getInst.umengReportUseItem("盾牌", true);
                     PlayerSaveManager.SetInt("Shilds", PlayerSaveManager.GetInt("Shilds") + 1);
                 };
-                CkSingleton<CallNative>.getInst.showRewardVideo("shieldAd");
+                CallNative.getInst.showRewardVideo("shieldAd");
             }
             else
             {

@@ -14,6 +14,6 @@ public class HintController : MonoBehaviour
 
     public void ShowHint(string text)
     {
-        CkSingleton<CallNative>.getInst.showToast(text);
+        CallNative.getInst.showToast(text);
     }
 }

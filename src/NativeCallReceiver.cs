@@ -30,17 +30,17 @@ public class NativeCallReceiver : MonoBehaviour {
             // An error of 0 means success. Any other code is put into the analytics text.
             int resultCode = Convert.ToInt32(d["error"]);
             if (resultCode == 0)
-                CkSingleton<CkLogicMgr>.getInst.umengReportRewardVideo("激励广告播放成功");
+                CkLogicMgr.getInst.umengReportRewardVideo("激励广告播放成功");
             else
-                CkSingleton<CkLogicMgr>.getInst.umengReportRewardVideo("激励广告播放失败(" + resultCode + ")");
+                CkLogicMgr.getInst.umengReportRewardVideo("激励广告播放失败(" + resultCode + ")");
         }
         else if (msgType == "interstitialResult")  //插屏广告奖励回调
         {
             int resultCode = Convert.ToInt32(d["error"]);
             if (resultCode == 0)
-                CkSingleton<CkLogicMgr>.getInst.umengReportdInterAd("插屏广告播放成功");
+                CkLogicMgr.getInst.umengReportdInterAd("插屏广告播放成功");
             else
-                CkSingleton<CkLogicMgr>.getInst.umengReportdInterAd("插屏广告播放失败(" + resultCode + ")");
+                CkLogicMgr.getInst.umengReportdInterAd("插屏广告播放失败(" + resultCode + ")");
         }
 
         if (msgType == "gameSaveData")
@@ -71,7 +71,7 @@ public class NativeCallReceiver : MonoBehaviour {
 
             if (showFlag == "定时激励")       //视频广告播放完毕
             {
-                CkSingleton<CallNative>.getInst.StartRepeatShowReward();
+                CallNative.getInst.StartRepeatShowReward();
             }
         }
     }

@@ -60,7 +60,7 @@ public class ShopPanel : MonoBehaviour
 		ScrollSnap.MoveToIndex(PlayerSaveManager.GetInt("currentSelectedCharacter"));
 		scrollChange(PlayerSaveManager.GetInt("currentSelectedCharacter"));
 		InvokeRepeating("EyeAnimation", 2f, 5f);
-		CkSingleton<CallNative>.getInst.ReportMayTriggerRewardAd();
+		CallNative.getInst.ReportMayTriggerRewardAd();
 	}
 
 	private void OnDisable()
@@ -179,7 +179,7 @@ public class ShopPanel : MonoBehaviour
 			PlayerSaveManager.SetInt("IsCharacterOpen" + currentIndex, 1);
 			PlayerSaveManager.SetInt("Coins", PlayerSaveManager.GetInt("Coins") - 1500);
 			SelectThisCharacter();
-			CkSingleton<CkLogicMgr>.getInst.umengReportUnlockCharacter(currentIndex, false);
+			CkLogicMgr.getInst.umengReportUnlockCharacter(currentIndex, false);
 		}
 		else
 		{
