@@ -210,7 +210,7 @@ public class CkLogicMgr : CkSingleton<CkLogicMgr>
     {
         // E.g. map 2, level 5, section 1 gives sumUp "2-5-1" and map "2".
         umengReportLevelPassedDict["sumUp"] = string.Format("{0}-{1}-{2}", display_map, display_level, display_section);
-        umengReportLevelPassedDict["map"] = (display_map).ToString();
+        umengReportLevelPassedDict["map"] = display_map.ToString();
         Umeng.Analytics.Event("levelPassed", umengReportLevelPassedDict);
     }
 
@@ -224,7 +224,7 @@ public class CkLogicMgr : CkSingleton<CkLogicMgr>
         string rewardType = isAdReward ? "广告奖励" : "水晶购买";
         // E.g. character 7 unlocked by an ad gives "7-广告奖励".
         umengReportUnlockCharacterDict["sumUp"] = string.Format("{0}-{1}", characterId, rewardType);
-        umengReportUnlockCharacterDict["characterId"] = (characterId).ToString();
+        umengReportUnlockCharacterDict["characterId"] = characterId.ToString();
         umengReportUnlockCharacterDict["rewardType"] = rewardType;
         Umeng.Analytics.Event("unlockCharacter", umengReportUnlockCharacterDict);
     }
@@ -258,7 +258,7 @@ public class CkLogicMgr : CkSingleton<CkLogicMgr>
     {
         umengReportLevelFailedDict["sumUp"] = string.Format("{0}-{1}-{2}", display_map, display_level, display_section);
         // ""+int yields the same text as ToString().
-        umengReportLevelFailedDict["map"] = ""+(display_map);
+        umengReportLevelFailedDict["map"] = ""+display_map;
         Umeng.Analytics.Event("levelFailed", umengReportLevelFailedDict);
     }
 
@@ -275,7 +275,7 @@ public class CkLogicMgr : CkSingleton<CkLogicMgr>
     {
         // E.g. character 7 on the 3rd watch gives "7-3".
         umengReportWatchAdForCharacterDict["sumUp"] = string.Format("{0}-{1}", characterId, watchCount);
-        umengReportWatchAdForCharacterDict["character"] = ""+(characterId);
+        umengReportWatchAdForCharacterDict["character"] = ""+characterId;
         umengReportWatchAdForCharacterDict["watchCount"] = watchCount.ToString();
         Umeng.Analytics.Event("watchAdForCharacter", umengReportWatchAdForCharacterDict);
     }
@@ -283,14 +283,14 @@ public class CkLogicMgr : CkSingleton<CkLogicMgr>
     public void umengReportLevelRevive(int display_map, int display_level, int display_section)
     {
         umengReportLevelReviveDict["sumUp"] = string.Format("{0}-{1}-{2}", display_map, display_level, display_section);
-        umengReportLevelReviveDict["map"] = ""+(display_map);
+        umengReportLevelReviveDict["map"] = ""+display_map;
         Umeng.Analytics.Event("levelRevive", umengReportLevelReviveDict);
     }
 
     public void umengReportLevelRestart(int display_map, int display_level, int display_section)
     {
         umengReportLevelRestartDict["sumUp"] = string.Format("{0}-{1}-{2}", display_map, display_level, display_section);
-        umengReportLevelRestartDict["map"] = ""+(display_map);
+        umengReportLevelRestartDict["map"] = ""+display_map;
         Umeng.Analytics.Event("levelRestart", umengReportLevelRestartDict);
     }
 }

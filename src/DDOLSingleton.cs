@@ -14,8 +14,7 @@ public class DDOLSingleton<T> : MonoBehaviour where T : DDOLSingleton<T>
             if (null == _Instance) {
                 GameObject mgr = GameObject.Find("DDOL");
                 if (null == mgr) {
-                    string newName = "DDOL";
-                    mgr = new GameObject(newName);
+                    mgr = new GameObject("DDOL");
                     DontDestroyOnLoad(mgr);
                 }
                 _Instance = mgr.AddComponent<T>();//only one game entry

@@ -32,7 +32,7 @@ public class GameOverPanel : MonoBehaviour
         
         restartButton?.SetActive(false);
         
-        Invoke("ShowRestartButton", (CountDownJsonData.getInst.GetRestartInterval()));
+        Invoke("ShowRestartButton", CountDownJsonData.getInst.GetRestartInterval());
         PlayerSaveManager.SaveDataToCloud();
         CallNative.getInst.ReportMayTriggerRewardAd();
        

@@ -93,7 +93,7 @@ public class GamePlayer : MonoBehaviour
         }
         // Fraction of targets reached, e.g. 3 of 12 fills a quarter. A total of zero gives NaN or
         // infinity.
-        FillCoin.fillAmount = (float)Player._instance.count / (float)Player._instance.TotalTargetInCurrentLevel;
+        FillCoin.fillAmount = (float)Player._instance.count / Player._instance.TotalTargetInCurrentLevel;
 
     }
     private void FixedUpdate()

@@ -62,7 +62,7 @@ public class IsLevelOpen : MonoBehaviour
     {
         UIManager._instance.LevelSelectPanel.SetActive(false);
         UIManager._instance.GamePlayPanel.SetActive(true);
-        UIManager._instance.All.GetComponent<UnityEngine.UI.Image>().enabled = false;
+        UIManager._instance.All.GetComponent<Image>().enabled = false;
         PlayerSaveManager.SetInt("CurrentOpenLevel" + PlayerSaveManager.GetInt("CurrentOpenLevelMode"), numberOfLevel);
         GameManager._intance.GameStart();
     }

@@ -47,12 +47,10 @@ public class releasenode : MonoBehaviour
             }
             else
             {
-                releasenode Temp;
                 // Empty on the first node of a level, so nothing is thrown then.
                 if (GameManager._intance.LastGameObjectForLevelMode4)
                 {
-                   Temp= GameManager._intance.LastGameObjectForLevelMode4;
-                    Temp.ThrowObject();
+                    GameManager._intance.LastGameObjectForLevelMode4.ThrowObject();
                 }
                 GameManager._intance.LastGameObjectForLevelMode4 = this.gameObject.GetComponent<releasenode>();
             }
@@ -95,7 +93,7 @@ public class releasenode : MonoBehaviour
         }
         // Detaching from the parent keeps this node out of the parent's child indices and out of
         // the level object's destruction during the 3 second delay.
-        this.gameObject.transform.transform.parent = null;
+        this.gameObject.transform.parent = null;
         Invoke("DestoryObject", 3f);
     }
     public void ResertDoTweenAnimation()
