@@ -85,7 +85,7 @@ public class Player : MonoBehaviour
             if (PlayerSaveManager.GetInt("currentSelectedCharacter") == i)
             {
                 PlayerCharacter.transform.GetChild(i).gameObject.SetActive(true);
-                PlayerEye = PlayerCharacter.transform.GetChild(i).transform.GetChild(0).GetComponent<Animator>();
+                PlayerEye = PlayerCharacter.transform.GetChild(i).GetChild(0).GetComponent<Animator>();
             }
             else
             {

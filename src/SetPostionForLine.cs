@@ -13,9 +13,9 @@ public class SetPostionForLine : MonoBehaviour
     private void Awake()
     {
         Debug.LogError(gameObject.transform.parent.parent);
-        Debug.LogError(gameObject.transform.parent.transform.GetSiblingIndex());
-        ChildIndex = gameObject.transform.parent.transform.GetSiblingIndex();
-        if(gameObject.transform.parent.transform.GetSiblingIndex()!=0)
+        Debug.LogError(gameObject.transform.parent.GetSiblingIndex());
+        ChildIndex = gameObject.transform.parent.GetSiblingIndex();
+        if(gameObject.transform.parent.GetSiblingIndex()!=0)
         Player = gameObject.transform.parent.parent.GetChild(ChildIndex+1).GetChild(0).gameObject;
     }
     void Start()

@@ -112,19 +112,19 @@ public class ShopPanel : MonoBehaviour
 		{
 			obj.transform.GetChild(0).gameObject.SetActive(true);
 			obj.transform.GetChild(1).gameObject.SetActive(false);
-			var obj1= obj.transform.GetChild(0).gameObject.transform;
+			var unlockedCard = obj.transform.GetChild(0);
 			// Only unlocked cards rebind ChrecterEye. On a locked card the previous animator keeps
 			// playing.
-			ChrecterEye = obj1.GetChild(0).GetChild(0).GetComponent<Animator>();
+			ChrecterEye = unlockedCard.GetChild(0).GetChild(0).GetComponent<Animator>();
 			if (PlayerSaveManager.GetInt("currentSelectedCharacter") == currentIndex)
 			{
-				obj1.GetChild(1).gameObject.SetActive(true);
-				obj1.GetChild(2).gameObject.SetActive(false);
+				unlockedCard.GetChild(1).gameObject.SetActive(true);
+				unlockedCard.GetChild(2).gameObject.SetActive(false);
 			}
 			else
 			{
-				obj1.GetChild(1).gameObject.SetActive(false);
-				obj1.GetChild(2).gameObject.SetActive(true);
+				unlockedCard.GetChild(1).gameObject.SetActive(false);
+				unlockedCard.GetChild(2).gameObject.SetActive(true);
 			}
 
 		}
@@ -139,7 +139,7 @@ public class ShopPanel : MonoBehaviour
 				var advidoTrans = obj.transform.GetChild(1).GetChild(2);
 				moneyTrans.gameObject.SetActive(false);
 				advidoTrans.gameObject.SetActive(true);
-				Text adlabel = advidoTrans.transform.GetChild(1).GetChild(0).transform.GetComponent<Text>();
+				Text adlabel = advidoTrans.GetChild(1).GetChild(0).GetComponent<Text>();
 			}
 			else
             {
