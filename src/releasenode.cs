@@ -105,6 +105,6 @@ public class releasenode : MonoBehaviour
     }
     void DestoryObject()
     {
-        Destroy(ObjectThatDestoy.gameObject);
+        Destroy(ObjectThatDestoy);
     }
 }
