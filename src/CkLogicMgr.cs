@@ -115,7 +115,7 @@ public class CkLogicMgr : CkSingleton<CkLogicMgr>
     /// <summary>
     /// 清除全部本地存储数据
     /// </summary>
-    public void unlockAll()
+    public void clearAllLocalData()
     {
         // Deletes every PlayerPrefs key of the app, not just those written by this class.
         PlayerPrefs.DeleteAll();
